@@ -1,0 +1,15 @@
+namespace Enums
+{
+    #nullable disable
+    /// <summary>
+    /// The members are listed in the order of the workflow, from program start to scan completion.
+    /// </summary>
+    public enum CurrentStep
+    {
+        ProgramStarted,
+        SelectFolder,
+        SelectSubfolder,
+        StartScan,
+        ScanCompleted
+    }
+}
