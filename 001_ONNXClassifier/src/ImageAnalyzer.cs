@@ -218,7 +218,7 @@ public class ImageAnalyzer : IDisposable, IAsyncDisposable
 
             // The input is laid out as NCHW: batch 1, three planes R, G, B, then rows and columns.
             // Each channel value is scaled from 0..255 to 0..1.
-            var tensor = new DenseTensor<float>([1, 3, _inputHeight, _inputWidth]);
+            var tensor = new DenseTensor<float>(new[] { 1, 3, _inputHeight, _inputWidth });
 
             image.ProcessPixelRows(accessor =>
             {

@@ -70,7 +70,7 @@ public class ImageAnalyzerSiteSafe : IDisposable, IAsyncDisposable
         get
         {
             // GPU is considered active if the active provider is anything except CPU
-            return ActiveProvider == ExecutionProvider.CUDA || ActiveProvider == ExecutionProvider.DirectML;
+            return ActiveProvider == ExecutionProvider.Cuda || ActiveProvider == ExecutionProvider.DirectMl;
         }
     }
 
@@ -246,12 +246,12 @@ public class ImageAnalyzerSiteSafe : IDisposable, IAsyncDisposable
             // NCHW layout with a batch of one, channels in R, G, B order, matching the loops
             // below.
             var tensor = new DenseTensor<float>(
-            [
+            new[] {
               1,
               3,
               _inputHeight,
               _inputWidth
-            ]);
+            });
 
             Image.ProcessPixelRows(accessor =>
             {
@@ -438,7 +438,7 @@ public class ImageAnalyzerSiteSafe : IDisposable, IAsyncDisposable
     {
         // The pool only grows on GPU providers. On CPU, DetermineMaxSessions already pins the
         // maximum to 1.
-        if (ActiveProvider == ExecutionProvider.CPU)
+        if (ActiveProvider == ExecutionProvider.Cpu)
         {
             // Never create additional ONNX sessions on CPU-only execution.
             return;
@@ -558,8 +558,8 @@ public class ImageAnalyzerSiteSafe : IDisposable, IAsyncDisposable
                   modelPath,
                   cudaOptions);
 
-                ActiveProvider = ExecutionProvider.CUDA;
-                _lockedProvider = ExecutionProvider.CUDA;
+                ActiveProvider = ExecutionProvider.Cuda;
+                _lockedProvider = ExecutionProvider.Cuda;
 
                 LogOnnxMessage?.Invoke(
                   $"[ImageAnalyzer] Using CUDA device {deviceId}.",
@@ -590,8 +590,8 @@ public class ImageAnalyzerSiteSafe : IDisposable, IAsyncDisposable
                       modelPath,
                       dmlOptions);
 
-                    ActiveProvider = ExecutionProvider.DirectML;
-                    _lockedProvider = ExecutionProvider.DirectML;
+                    ActiveProvider = ExecutionProvider.DirectMl;
+                    _lockedProvider = ExecutionProvider.DirectMl;
 
                     LogOnnxMessage?.Invoke(
                       $"[ImageAnalyzer] Using DirectML device {deviceId}.",
@@ -608,8 +608,8 @@ public class ImageAnalyzerSiteSafe : IDisposable, IAsyncDisposable
             }
         }
 
-        ActiveProvider = ExecutionProvider.CPU;
-        _lockedProvider = ExecutionProvider.CPU;
+        ActiveProvider = ExecutionProvider.Cpu;
+        _lockedProvider = ExecutionProvider.Cpu;
 
         LogOnnxMessage?.Invoke("[ImageAnalyzer] Using CPU.", LogType.Info);
 
@@ -625,13 +625,13 @@ public class ImageAnalyzerSiteSafe : IDisposable, IAsyncDisposable
         // This throws if called before CreateInitialSession has set _lockedProvider.
         return _lockedProvider switch
         {
-            ExecutionProvider.CUDA =>
+            ExecutionProvider.Cuda =>
                 CreateCudaSession(modelPath, deviceId),
 
-            ExecutionProvider.DirectML =>
+            ExecutionProvider.DirectMl =>
                  CreateDirectMlSession(modelPath, deviceId),
 
-            ExecutionProvider.CPU =>
+            ExecutionProvider.Cpu =>
                 new InferenceSession(modelPath, CreateCpuSessionOptions()),
 
             _ =>
@@ -727,9 +727,9 @@ public class ImageAnalyzerSiteSafe : IDisposable, IAsyncDisposable
         // CPU always uses a single session. GPU providers allow between 1 and 4 sessions.
         return ActiveProvider switch
         {
-            ExecutionProvider.CPU => 1,
-            ExecutionProvider.CUDA => Math.Clamp(_maxSessions, 1, 4),
-            ExecutionProvider.DirectML => Math.Clamp(_maxSessions, 1, 4),
+            ExecutionProvider.Cpu => 1,
+            ExecutionProvider.Cuda => Math.Clamp(_maxSessions, 1, 4),
+            ExecutionProvider.DirectMl => Math.Clamp(_maxSessions, 1, 4),
             _ => 1
         };
     }

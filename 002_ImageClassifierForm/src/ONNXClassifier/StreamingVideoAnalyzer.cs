@@ -371,7 +371,7 @@ public class StreamingVideoAnalyzer
         string filterGraph = BuildFilterGraph(options);
 
         return FFMpegArguments
-            .FromFileInput(videoFilePath, verifyExists: true, inputOptions: inputOptions =>
+            .FromFileInput(videoFilePath, verifyExists: true, addArguments: inputOptions =>
             {
                 //Must come BEFORE -i, so it is applied as an input option.
                 if (options.SamplingMode == VideoSamplingMode.KeyFramesOnly)

@@ -190,7 +190,7 @@ public class VideoAnalyzer
     {
         try
         {
-            IMediaAnalysis info = await FFProbe.AnalyseAsync(videoFilePath, token: token).ConfigureAwait(false);
+            IMediaAnalysis info = await FFProbe.AnalyseAsync(videoFilePath, cancellationToken: token).ConfigureAwait(false);
             // The rate is 0 when there is no video stream. Every-Nth-frame timestamps then fall
             // back to an even spread.
             double frameRate    = info.PrimaryVideoStream?.FrameRate ?? 0;
