@@ -13,6 +13,15 @@ using System.Threading.Tasks;
 namespace System.Runtime.CompilerServices
 {
     internal static class IsExternalInit { }
+
+    [AttributeUsage(AttributeTargets.Class | AttributeTargets.Struct | AttributeTargets.Field | AttributeTargets.Property, Inherited = false)]
+    internal sealed class RequiredMemberAttribute : Attribute { }
+
+    [AttributeUsage(AttributeTargets.All, AllowMultiple = true, Inherited = false)]
+    internal sealed class CompilerFeatureRequiredAttribute(string featureName) : Attribute
+    {
+        public string FeatureName { get; } = featureName;
+    }
 }
 
 namespace System
@@ -169,3 +178,26 @@ namespace System
         }
     }
 }
+
+#if WINFORMS
+namespace System.Windows.Forms
+{
+    internal enum HighDpiMode
+    {
+        DpiUnaware,
+        SystemAware,
+        PerMonitor,
+        PerMonitorV2,
+        DpiUnawareGdiScaled
+    }
+
+    internal static class FormsCompat
+    {
+        extension(Application)
+        {
+            /// <summary>Mono's Windows Forms has no DPI modes; the request is refused.</summary>
+            public static bool SetHighDpiMode(HighDpiMode highDpiMode) => false;
+        }
+    }
+}
+#endif

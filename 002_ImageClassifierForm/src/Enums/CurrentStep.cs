@@ -7,6 +7,7 @@ namespace Enums
     public enum CurrentStep
     {
         ProgramStarted,
+        ConfigureConfidenceKeywords,
         SelectFolder,
         SelectSubfolder,
         StartScan,

@@ -96,7 +96,7 @@ namespace ImageClassifierForm
             // The flag is true only when the first advanced settings entry has an Environment of
             // exactly "U". Reading index 0 assumes the settings hold at least one entry.
             var licenceClient = new VelretecLicenceClient("Vision", "1.2",
-                settingsLoad.settings.AdvancedSettings[0].Environment == "U" ? true : false);
+                settingsLoad.applicationSettings.AdvancedSettings[0].Environment == "U" ? true : false);
 
             // Populate the Licence Key if there is an existing key.
             var localLicence = licenceClient.ReadLocalLicence();
@@ -181,7 +181,7 @@ namespace ImageClassifierForm
             }
 
             var licenceClient = new VelretecLicenceClient("Vision", "1.2",
-                settingsLoad.settings.AdvancedSettings[0].Environment == "U" ? true : false);
+                settingsLoad.applicationSettings.AdvancedSettings[0].Environment == "U" ? true : false);
 
             string licence = txtLicenceKey.textBox.Text;
 

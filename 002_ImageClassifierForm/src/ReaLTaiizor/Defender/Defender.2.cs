@@ -121,95 +121,7 @@ namespace ReaLTaiizor.Defender
                     // before the task starts leaves nothing to dispose.
                     token.ThrowIfCancellationRequested();
 
-                    // The results folder is new for each scan, so the CSV opened in append mode
-                    // normally starts empty. Workers add one row per hit.
-                    _resultsWriter = new StreamWriter(Path.Combine(_saveFileCopyPath, saveFileName),
-                                                      true, Encoding.UTF8);
-
-                    _imageAnalyzer = new ImageAnalyzer(outputFolder: _saveFileCopyPath,
-                                                       useVerboseLogging: _verboseLoggingEnabled,
-                                                       advancedSettings: _settings.AdvancedSettings[0],
-                                                       paths: _settings.FilePaths[0],
-                                                       modelType: _settings.Models[0]);
-
-                    ((ImageAnalyzer)_imageAnalyzer).LogOnnxGPU += ImageAnalyzer_LogOnnxGPU;
-                    ((ImageAnalyzer)_imageAnalyzer).LogOnnxMessage += ImageAnalyzer_LogOnnxMessage;
-
-
-                    // Built from the same model and label paths set above, so images and videos
-                    // are classified by one model.
-                    _videoAnalyzer = new StreamingVideoAnalyzer(_settings.FilePaths[0].ModelPath,
-                                                            _settings.FilePaths[0].LabelPath);
-
-                    _videoAnalyzer.LogOnnxMessage += VideoAnalyzer_LogOnnxMessage;
-                    _videoAnalyzer.HandleFoundFileAsync += _videoAnalyzer_HandleFoundFileAsync;
-
-                    if (currentStep == CurrentStep.SelectFolder || currentStep == CurrentStep.ScanCompleted)
-                    {
-                        // ── 1. Collect all candidate files ──────────────────────
-                        var files = Directory
-                            .EnumerateFiles(_selectedFolderPath, "*.*", searchOption)
-                            .Where(f => f.IsImageOrVideo(_saveFileCopyPath)).ToList();
-
-                        // The total is fixed before processing starts. Workers compare their
-                        // counts against it to force the final status update.
-                        var totalCount = _fileToProcessTotalCount = files.Count;
-                        if (searchOption == SearchOption.TopDirectoryOnly)
-                        {
-                            txtTextBoxLogger.Text = "Selected folder to scan: " +
-                                                    Path.Combine(_selectedFolderPath, "*.*") +
-                                                    $"\n[INFO] Found {totalCount} file(s) to process.\n";
-                        }
-                        else
-                        {
-                            txtTextBoxLogger.Text = "Selected folder to scan: " +
-                                        _selectedFolderPath +
-                                        $"\n[INFO] Found {totalCount} file(s) to process.\n";
-                        }
-
-
-                        UpdateProcessingCountStatus(_processedCount, totalCount, false);
-
-                        await ProcessFilesWithWorkerPipelineAsync(files, _imageAnalyzer, _videoAnalyzer, token);
-                    }
-                    else if (currentStep == CurrentStep.SelectSubfolder)
-                    {
-                        var folders = Directory.EnumerateDirectories(_selectedFolderPath, "*.*",
-                                                                     SearchOption.AllDirectories);
-
-                        // Materialised once, so the directory tree is walked only one time for
-                        // both the count and the loop.
-                        var folderArray = folders as string[] ?? folders.ToArray();
-                        _fileToProcessTotalCount = folderArray.Length;
-                        txtTextBoxLogger.Text = "Selected folder: " +
-                                                Path.Combine(_selectedFolderPath, "*.*") +
-                                                $" [INFO] Found {folderArray.Length} subfolder(s) to process.\n";
-
-                        var i = 0;
-
-                        UpdateProcessingCountStatus(i, folderArray.Length, false);
-                        foreach (var subFolder in folderArray)
-                        {
-                            token.ThrowIfCancellationRequested();
-
-                            var subFolderDirInfo = new DirectoryInfo(subFolder);
-                            // GetFiles is not recursive, so each file is picked up through its
-                            // direct parent folder only. Files sitting directly in the selected
-                            // folder are not part of this pass.
-                            var subFoldeImages = subFolderDirInfo.GetFiles().Select(y => y.FullName).ToList();
-                            // Empty subfolders are skipped and do not advance the progress
-                            // counter.
-                            if (subFoldeImages.Count > 0)
-                            {
-                                await Task.Run(async () =>
-                                {
-                                    await ProcessFilesWithWorkerPipelineAsync(subFoldeImages, _imageAnalyzer, _videoAnalyzer, token);
-                                }, token);
-
-                                UpdateProcessingCountStatus(++i, folderArray.Length, false);
-                            }
-                        }
-                    }
+                    await StartAnalyzingFilesAsync(filePath, searchOption, saveFileName, token);
 
                     _isCurrentlyProcessingFiles = false;
                 }, token);
@@ -307,7 +219,7 @@ namespace ReaLTaiizor.Defender
         /// </summary>
         private async void _videoAnalyzer_HandleFoundFileAsync(string file, ImageAnalysisResult result, CancellationToken token, string videoFileName)
         {
-            await HandleFoundFileAsync(file, result, token, videoFileName);
+            await _videoAnalyzer_HandleFoundFileAsync(file, videoFileName, result);
         }
 
         private void DisplayImageGallery(string saveFileName)
@@ -483,62 +395,6 @@ namespace ReaLTaiizor.Defender
             
         }
 
-        private async Task ProcessFilesWithWorkerPipelineAsync(List<string> files, object imageAnalyzer, StreamingVideoAnalyzer videoAnalyzer, CancellationToken token)
-        {
-            var workerCount = GetRecommendedWorkerCount();
-            // The queue holds at most four paths per worker, for example 3 workers give 12 slots.
-            // With FullMode Wait the producer pauses when the queue is full, so memory stays flat
-            // however many files there are. SingleWriter matches the one producer task.
-            var channel = Channel.CreateBounded<string>(new BoundedChannelOptions(workerCount * 4)
-            {
-                FullMode = BoundedChannelFullMode.Wait,
-                SingleWriter = true,
-                SingleReader = false
-            });
-
-            var producer = Task.Run(async () =>
-            {
-                foreach (var file in files)
-                {
-                    token.ThrowIfCancellationRequested();
-                    await channel.Writer.WriteAsync(file, token);
-                }
-
-                // Completing the writer makes WaitToReadAsync return false once the queue is
-                // drained, which ends each worker's loop. On cancellation this line is skipped,
-                // and workers leave through the token instead.
-                channel.Writer.Complete();
-            }, token);
-
-            var workers = Enumerable.Range(0, workerCount).Select(_ => Task.Run(async () =>
-            {
-                var reader = channel.Reader;
-                // Wait until at least one item is queued, then drain with TryRead. This avoids an
-                // await for every file.
-                while (await reader.WaitToReadAsync(token))
-                {
-                    while (reader.TryRead(out var file))
-                    {
-                        token.ThrowIfCancellationRequested();
-
-                        if (videoAnalyzer.IsVideoFile(file))
-                        {
-                            await ProcessSingleVideoAsync(file, _fileToProcessTotalCount, videoAnalyzer, token);
-                        }
-                        else
-                        {
-                            await ProcessSingleFileAsync(file, _fileToProcessTotalCount, imageAnalyzer, videoAnalyzer, token);
-                        }
-                    }
-                }
-            }, token)).ToArray();
-
-            // The producer is awaited first, so a cancellation that stops the enqueueing surfaces
-            // before the workers are awaited.
-            await producer;
-            await Task.WhenAll(workers);
-        }
-
         private int GetRecommendedWorkerCount()
         {
             // The CPU provider gets a single worker. If there is no analyzer, the null-conditional
@@ -551,67 +407,6 @@ namespace ReaLTaiizor.Defender
         }
 
 
-        private async Task ProcessSingleFileAsync(string file, int total, object imageAnalyzer, StreamingVideoAnalyzer videoAnalyzer, CancellationToken token)
-        {
-            // If it's a video, delegate to the video processing method
-            if (videoAnalyzer.IsVideoFile(file))
-            {
-                await ProcessSingleVideoAsync(file, total, videoAnalyzer, token);
-                return;
-            }
-
-            // If it's an image, delegate to the image processing method
-            await ProcessSingleImageAsync(file, total, imageAnalyzer, token);
-        }
-
-        private async Task ProcessSingleImageAsync(string file, int total, object imageAnalyzer, CancellationToken token)
-        {
-            var count = 0;
-            try
-            {
-                var result = await ((ImageAnalyzer)imageAnalyzer).AnalyzeImageAsync(file, token);
-                // The counter only advances after the analysis returns. If it throws, count stays
-                // 0, and since 0 % 15 == 0 the collection at the end still runs for that file.
-                count = Interlocked.Increment(ref _processedCount);
-
-                // Update UI every 5 files instead of every single file to reduce overhead
-                if (count % 5 == 0 || count == total)
-                {
-                    UpdateProcessingCountStatus(count, total, false);
-                }
-
-                if (!result.Success)
-                {
-                    QueueLogMessage($"[ERROR] {file} — {result.ErrorMessage}", LogType.Error);
-                    return;
-                }
-
-                // A hit needs both the flag and at least one category match. A null
-                // CategoryMatches counts as none.
-                if (result.Flagged && result.CategoryMatches?.Any() == true)
-                {
-                    await HandleFoundFileAsync(file, result, token, string.Empty);
-                }
-            }
-            catch (OperationCanceledException)
-            {
-                // Rethrown so the cancellation reaches the pipeline and ends the scan, instead of
-                // being logged as a per-file error.
-                throw;
-            }
-            catch (Exception ex)
-            {
-                QueueLogMessage($"[ERROR] {file} — {ex.Message}", LogType.Error);
-                Program.LogError($"Error {nameof(ProcessSingleImageAsync)}: {file}", ex);
-            }
-
-            // GC only every 15 images to minimize stop-the-world pauses and lock contention on allocator
-            if (count % 15 == 0)
-            {
-                GC.Collect();
-                GC.WaitForPendingFinalizers();
-            }
-        }
         private async Task ProcessSingleVideoAsync(string file, int total, StreamingVideoAnalyzer videoAnalyzer, CancellationToken token)
         {
             var count = 0;
@@ -733,7 +528,7 @@ namespace ReaLTaiizor.Defender
 
                 if (_shouldCopyToFolder)
                 {
-                    await System.IO.File.WriteAllBytesAsync(destination, result.ImageBytes);
+                    System.IO.File.Copy(file, destination);
 
                     if (_resultsWriter is not null)
                     {

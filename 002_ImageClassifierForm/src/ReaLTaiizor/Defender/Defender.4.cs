@@ -38,12 +38,12 @@ namespace ReaLTaiizor.Defender
                 filePath.ModelPath,
                 filePath.LabelPath,
                 Helpers.LabelHelper.ClassificationLabels(_settings),
-                imageSize: 640,
-                imageSizeY: 640,
-                gpuDeviceIndex: 0,
-                useGpu: _settings.AdvancedSettings[0].EnableGPU,
-                minimumSessions: _settings.AdvancedSettings[0].MinimumSessions,
-                maximumSessions: _settings.AdvancedSettings[0].MaximumSessions);
+                inputWidth: 640,
+                inputHeight: 640,
+                deviceId: 0,
+                enableGPU: _settings.AdvancedSettings[0].EnableGPU,
+                minSessions: _settings.AdvancedSettings[0].MinimumSessions,
+                maxSessions: _settings.AdvancedSettings[0].MaximumSessions);
             ((ImageAnalyzer)_imageAnalyzer).LogOnnxGPU += ImageAnalyzer_LogOnnxGPU;
             ((ImageAnalyzer)_imageAnalyzer).LogOnnxMessage += ImageAnalyzer_LogOnnxMessage;
 
@@ -141,12 +141,12 @@ namespace ReaLTaiizor.Defender
                 await foreach (var file in channel.Reader.ReadAllAsync(token))
                 {
                     QueueLogMessage($"Processing file: {file}");
-                    await ProcessSingleFileAsync(file, files.Count, imageAnalyzer, videoAnalyzer, token);
+                    await ProcessFileAsync(file, files.Count, videoAnalyzer, imageAnalyzer, token);
                 }
             }
 
             // At least one worker runs, even if MaximumSessions is 0.
-            var workerCount = Math.Max(_settings.AdvancedSettings[0].MaximumSessions, 1);
+            var workerCount = GetRecommendedWorkerCount();
             var consumers = Enumerable.Range(0, workerCount)
                 .Select(_ => Task.Run(ConsumerLoopAsync, token))
                 .ToArray();

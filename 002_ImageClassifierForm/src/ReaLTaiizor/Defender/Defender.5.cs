@@ -17,7 +17,7 @@ public partial class Defender : LostForm
             }
         }
         else {
-            await ProcessSingleImageAsync(file, total, imageAnalyzer, token);
+            await ProcessSingleImageAsync(file, imageAnalyzer, token, total);
         }
     }
 }

@@ -57,7 +57,7 @@ namespace ReaLTaiizor.Defender
                 if (result.Results.Count > 0 && result.Results[0].Confidence < 100)
                 {
                     // Sadece sonuca handle dosya async çağrılacak.
-                    await HandleFoundFileAsync(file, result, token, null);
+                    await _videoAnalyzer_HandleFoundFileAsync(file, null, result);
                 }
             }
             catch (OperationCanceledException) { throw; }

@@ -49,7 +49,7 @@ namespace ReaLTaiizor.Defender
         private Task? _scanTask;
 
         //---------------- Analyzer ----------------
-        private object? _imageAnalyzer = null;
+        private ImageAnalyzer? _imageAnalyzer = null;
         private StreamingVideoAnalyzer _videoAnalyzer;
 
         //---------------- Concurrency ----------------
@@ -513,7 +513,7 @@ namespace ReaLTaiizor.Defender
         /// </summary>
         /// <param name="message">The message content to log.</param>
         /// <param name="logType"><see cref="LogType"/> Positive = standard log message, Critical = verbose log message, Negative = Critical log message</param>
-        private void QueueLogMessage(string message, Models.Enum.LogType logType, bool isVideoFrame = false)
+        private void QueueLogMessage(string message, Models.Enum.LogType logType = Models.Enum.LogType.Positive, bool isVideoFrame = false)
         {
             if (logType == LogType.Negative)
             {

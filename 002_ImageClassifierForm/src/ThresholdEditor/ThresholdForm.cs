@@ -1,0 +1,75 @@
+using Helpers;
+using Models.Configuration;
+using ReaLTaiizor.Controls;
+using ReaLTaiizor.Forms;
+
+namespace ThresholdEditor
+{
+    /// <summary>
+    /// The settings dialog: each classification label with its threshold (percent) and enabled
+    /// flag. Save writes the changes to the settings file, which the next scan reads.
+    /// </summary>
+    public class ThresholdForm : LostForm
+    {
+        private readonly SettingsRoot _settings;
+        private readonly List<(NumericUpDown Threshold, CheckBox Enabled)> _rows = [];
+
+        public ThresholdForm()
+        {
+            var (settings, success, _) = SettingsHelper.PopulateApplicationSettings(string.Empty);
+            _settings = settings;
+
+            Text = "Velretec Vision - Settings";
+            Image = ImageClassifierForm.Properties.Resources.Setting;
+            Sizable = false;
+            MaximizeBox = false;
+            ClientSize = new Size(420, 130 + 34 * _settings.ClassificationLabels.Count);
+
+            var table = new TableLayoutPanel
+            {
+                Location = new Point(12, 40),
+                Size = new Size(396, 34 * (_settings.ClassificationLabels.Count + 1)),
+                ColumnCount = 3,
+                ForeColor = Color.White
+            };
+            table.Controls.Add(new Label { Text = "Label", AutoSize = true }, 0, 0);
+            table.Controls.Add(new Label { Text = "Threshold (%)", AutoSize = true }, 1, 0);
+            table.Controls.Add(new Label { Text = "Enabled", AutoSize = true }, 2, 0);
+
+            foreach (var label in _settings.ClassificationLabels)
+            {
+                var threshold = new NumericUpDown { Name = "threshold_" + label.ModelLabelName, Maximum = 100, Value = Math.Clamp(label.AcceptableThreshold, 0, 100) };
+                var enabled = new CheckBox { Name = "enabled_" + label.ModelLabelName, Checked = label.IsEnabled };
+                table.Controls.Add(new Label { Text = label.ModelLabelName, AutoSize = true }, 0, _rows.Count + 1);
+                table.Controls.Add(threshold, 1, _rows.Count + 1);
+                table.Controls.Add(enabled, 2, _rows.Count + 1);
+                _rows.Add((threshold, enabled));
+            }
+
+            var btnSave = new CyberButton { Name = "btnSave", TextButton = "Save", Location = new Point(148, ClientSize.Height - 62), Enabled = success };
+            btnSave.Click += btnSave_Click;
+            var btnCancel = new CyberButton { Name = "btnCancel", TextButton = "Cancel", Location = new Point(284, ClientSize.Height - 62) };
+            btnCancel.Click += (_, _) => Close();
+            Controls.AddRange([table, btnSave, btnCancel]);
+        }
+
+        private void btnSave_Click(object? sender, EventArgs e)
+        {
+            for (var i = 0; i < _rows.Count; i++)
+            {
+                _settings.ClassificationLabels[i].AcceptableThreshold = _rows[i].Threshold.Value;
+                _settings.ClassificationLabels[i].IsEnabled = _rows[i].Enabled.Checked;
+            }
+
+            var (saved, message) = SettingsHelper.SaveApplicationSettings(string.Empty, _settings);
+            if (!saved)
+            {
+                MessageBox.Show("An error has occurred saving the system settings:\n\n" + message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                return;
+            }
+
+            DialogResult = DialogResult.OK;
+            Close();
+        }
+    }
+}
