@@ -15,30 +15,55 @@ namespace ImageClassifier.Tests.Desktop;
 /// </summary>
 internal static class Ui
 {
+    static Ui()
+    {
+        // Under the test host the base directory has no trailing slash, so the model the app names as
+        // BaseDirectory + @"\Assets\640m.onnx" is one file name beside the output folder.
+        var model = AppDomain.CurrentDomain.BaseDirectory + @"\Assets\640m.onnx";
+        using var link = System.Diagnostics.Process.Start("ln", $"-sf \"{Path.Combine(AppContext.BaseDirectory, "Assets", "640m.onnx")}\" \"{model}\"");
+        link.WaitForExit();
+
+        var thread = new Thread(UiThread) { IsBackground = true };
+        thread.SetApartmentState(ApartmentState.STA);
+        thread.Start();
+    }
+
     /// <summary>The texts of the message boxes answered so far.</summary>
     public static readonly List<string> Messages = [];
 
     /// <summary>How a message box is answered: Yes or OK unless a test says otherwise.</summary>
     public static DialogResult Answer = DialogResult.Yes;
 
+    private static readonly System.Collections.Concurrent.BlockingCollection<Action> Work = [];
+
+    /// <summary>
+    /// Runs the body on the one UI thread all form tests share, as an app has one: Mono's Windows
+    /// Forms marshals awaits back to the first thread that made a control.
+    /// </summary>
     public static void Run(Action body)
     {
         Exception error = null;
-        var thread = new Thread(() =>
+        using var done = new ManualResetEventSlim();
+        Work.Add(() =>
         {
-            using var closer = new System.Windows.Forms.Timer { Interval = 50 };
-            closer.Tick += (_, _) => AnswerMessageBoxes();
-            closer.Start();
             try { body(); }
             catch (Exception e) { error = e; }
+            finally { done.Set(); }
         });
-        thread.SetApartmentState(ApartmentState.STA);
-        thread.Start();
-        thread.Join();
+        done.Wait();
         Messages.Clear();
         Answer = DialogResult.Yes;
         if (error != null)
             ExceptionDispatchInfo.Capture(error).Throw();
+    }
+
+    private static void UiThread()
+    {
+        using var closer = new System.Windows.Forms.Timer { Interval = 50 };
+        closer.Tick += (_, _) => AnswerMessageBoxes();
+        closer.Start();
+        foreach (var body in Work.GetConsumingEnumerable())
+            body();
     }
 
     /// <summary>Pumps the message loop until the condition holds, failing after the timeout.</summary>
