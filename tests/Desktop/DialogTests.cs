@@ -26,7 +26,8 @@ public class DialogTests
     {
         var folder = TestMedia.NewFolder();
         var rows = new List<string> { "filepath,filename,description", "only,two", $"{Path.Combine(folder, "missing.png")},missing.png,red (80%)" };
-        rows.AddRange(Enumerable.Range(1, 11).Select(i => $"{WriteImage(folder, $"hit{i:D2}.png")},hit{i:D2}.png,red ({60 + i}%)"));
+        rows.AddRange(Enumerable.Range(1, 10).Select(i => $"{WriteImage(folder, $"hit{i:D2}.png")},hit{i:D2}.png,red ({60 + i}%)"));
+        rows.Add($"{WriteImage(folder, "hit11.webp")},hit11.webp,red (71%)");
         rows.Add($"{WriteImage(folder, "frame.png")},frame.png - TimeStamp: 00:04,red (79%),/videos/clip.mp4");
         var csv = Path.Combine(folder, "results.csv");
         File.WriteAllLines(csv, rows);
@@ -42,6 +43,7 @@ public class DialogTests
             Ui.Click(Ui.Get<Control>(viewer, "btnNext"));
             Assert.Equal("Page 2 of 2", page.Text);
             Assert.Equal(2, Cards(viewer).Count);
+            Assert.NotNull(Cards(viewer)[0].Controls.OfType<PictureBox>().Single().Image);
             Assert.True(Cards(viewer)[1].Controls.OfType<Label>().Any(l => l.Text == "Video: /videos/clip.mp4"));
 
             Ui.Click(Ui.Get<Control>(viewer, "btnPrevious"));

@@ -28,6 +28,19 @@ public class StartupTests
     }
 
     [Fact]
+    public void CrashLog_RecordsTheErrorBesideTheExecutable()
+    {
+        var log = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "crash_log.txt");
+        File.Delete(log);
+
+        typeof(About).Assembly.GetType("ImageClassifierForm.Program")!.GetMethod("LogError")!.Invoke(null, ["UI Thread Exception", new InvalidOperationException("boom")]);
+
+        var text = File.ReadAllText(log);
+        Assert.True(text.Contains("Error Type:  UI Thread Exception"));
+        Assert.True(text.Contains("Message:     boom"));
+    }
+
+    [Fact]
     public void FirstRun_ShowsTheEula_ThenSavesTheSettingsAndCreatesTheFolders()
     {
         var appData = TestMedia.NewFolder();
