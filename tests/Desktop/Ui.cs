@@ -10,8 +10,8 @@ using Models.Configuration;
 namespace ImageClassifier.Tests.Desktop;
 
 /// <summary>
-/// Runs form tests on their own STA thread, answers the message boxes they raise, and reaches the
-/// forms' private members.
+/// Runs form tests on one shared STA thread, answers the message boxes they raise with Yes, and
+/// reaches the forms' private members.
 /// </summary>
 internal static class Ui
 {
@@ -31,9 +31,6 @@ internal static class Ui
     /// <summary>The texts of the message boxes answered so far.</summary>
     public static readonly List<string> Messages = [];
 
-    /// <summary>How a message box is answered: Yes or OK unless a test says otherwise.</summary>
-    public static DialogResult Answer = DialogResult.Yes;
-
     private static readonly System.Collections.Concurrent.BlockingCollection<Action> Work = [];
 
     /// <summary>
@@ -52,7 +49,6 @@ internal static class Ui
         });
         done.Wait();
         Messages.Clear();
-        Answer = DialogResult.Yes;
         if (error != null)
             ExceptionDispatchInfo.Capture(error).Throw();
     }
@@ -112,7 +108,8 @@ internal static class Ui
         {
             var text = form.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic)?.GetValue(form) as string;
             Messages.Add(text ?? form.Text);
-            form.DialogResult = Answer;
+            // Yes answers a question and closes a notice alike.
+            form.DialogResult = DialogResult.Yes;
         }
     }
 }

@@ -6,10 +6,10 @@ namespace Helpers
     /// <summary>Reads and writes the JSON settings file.</summary>
     public static class SettingsHelper
     {
-        public const string DefaultSettingsFileName = "AppSettings.json";
+        private const string DefaultSettingsFileName = "AppSettings.json";
 
         /// <summary>An empty path means the default settings file beside the executable.</summary>
-        public static string SettingsFilePath(string path) =>
+        private static string SettingsFilePath(string path) =>
             string.IsNullOrWhiteSpace(path) ? Path.Combine(AppDomain.CurrentDomain.BaseDirectory, DefaultSettingsFileName) : path;
 
         public static (SettingsRoot applicationSettings, bool status, string message) PopulateApplicationSettings(string path)
