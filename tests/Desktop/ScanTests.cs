@@ -46,6 +46,9 @@ public class ScanTests
             Ui.Click(Ui.Get<Control>(form, "btnStartFullScan"));
             Ui.PumpUntil(() => !ScanRunning(form));
             Ui.PumpUntil(() => Ui.Get<RichTextBox>(form, "txtTextBoxLogger").Text.Contains("Processing complete."));
+            // With auto-open gallery off the scan ends by opening the results folder (explorer.exe), then shows the gallery button.
+            Ui.PumpUntil(() => Ui.Get<Enums.CurrentStep>(form, "currentStep") == Enums.CurrentStep.ScanCompleted, seconds: 10);
+            Assert.True(Ui.Get<Control>(form, "btnImageGallery").Visible);
         });
 
         var scanFolder = Assert.Single(Directory.GetDirectories(results));
