@@ -83,9 +83,9 @@ public class DialogTests
     }
 
     [Fact]
-    public void SettingsDialog_SavesThresholdsAndEnabledFlags()
+    public void SettingsDialog_SavesThresholdsEnabledFlagsAndTheSaveFileFolderPath()
     {
-        Ui.WriteSettings(isInitialInstall: false);
+        Ui.WriteSettings(isInitialInstall: false, resultsFolder: "/tmp/old-results");
 
         Ui.Run(() =>
         {
@@ -94,10 +94,14 @@ public class DialogTests
             var controls = dialog.Controls.OfType<TableLayoutPanel>().Single().Controls;
             ((NumericUpDown)controls["threshold_red"]).Value = 85;
             ((CheckBox)controls["enabled_green"]).Checked = false;
+            Assert.Equal("/tmp/old-results", controls["saveFileFolderPath"].Text);
+            controls["saveFileFolderPath"].Text = "/tmp/new-results";
             Ui.Click(dialog.Controls["btnSave"]);
         });
 
-        var labels = SettingsHelper.PopulateApplicationSettings(string.Empty).applicationSettings.ClassificationLabels;
+        var settings = SettingsHelper.PopulateApplicationSettings(string.Empty).applicationSettings;
+        Assert.Equal("/tmp/new-results", settings.FolderPaths[0].SaveFileFolderPath);
+        var labels = settings.ClassificationLabels;
         Assert.Equal((85m, true), (labels[0].AcceptableThreshold, labels[0].IsEnabled));
         Assert.Equal((50m, false), (labels[1].AcceptableThreshold, labels[1].IsEnabled));
     }

@@ -7,12 +7,14 @@ namespace ThresholdEditor
 {
     /// <summary>
     /// The settings dialog: each classification label with its threshold (percent) and enabled
-    /// flag. Save writes the changes to the settings file, which the next scan reads.
+    /// flag, and the Save File Folder Path the scan copies its results into. Save writes the
+    /// changes to the settings file, which the next scan reads.
     /// </summary>
     public class ThresholdForm : LostForm
     {
         private readonly SettingsRoot _settings;
         private readonly List<(NumericUpDown Threshold, CheckBox Enabled)> _rows = [];
+        private readonly TextBox _saveFileFolderPath;
 
         public ThresholdForm()
         {
@@ -23,12 +25,12 @@ namespace ThresholdEditor
             Image = ImageClassifierForm.Properties.Resources.Setting;
             Sizable = false;
             MaximizeBox = false;
-            ClientSize = new Size(420, 130 + 34 * _settings.ClassificationLabels.Count);
+            ClientSize = new Size(420, 164 + 34 * _settings.ClassificationLabels.Count);
 
             var table = new TableLayoutPanel
             {
                 Location = new Point(12, 40),
-                Size = new Size(396, 34 * (_settings.ClassificationLabels.Count + 1)),
+                Size = new Size(396, 34 * (_settings.ClassificationLabels.Count + 2)),
                 ColumnCount = 3,
                 ForeColor = Color.White
             };
@@ -46,6 +48,11 @@ namespace ThresholdEditor
                 _rows.Add((threshold, enabled));
             }
 
+            _saveFileFolderPath = new TextBox { Name = "saveFileFolderPath", Text = _settings.FolderPaths[0].SaveFileFolderPath, Dock = DockStyle.Fill };
+            table.Controls.Add(new Label { Text = "Save File Folder Path", AutoSize = true }, 0, _rows.Count + 1);
+            table.Controls.Add(_saveFileFolderPath, 1, _rows.Count + 1);
+            table.SetColumnSpan(_saveFileFolderPath, 2);
+
             var btnSave = new CyberButton { Name = "btnSave", TextButton = "Save", Location = new Point(148, ClientSize.Height - 62), Enabled = success };
             btnSave.Click += btnSave_Click;
             var btnCancel = new CyberButton { Name = "btnCancel", TextButton = "Cancel", Location = new Point(284, ClientSize.Height - 62) };
@@ -60,6 +67,7 @@ namespace ThresholdEditor
                 _settings.ClassificationLabels[i].AcceptableThreshold = _rows[i].Threshold.Value;
                 _settings.ClassificationLabels[i].IsEnabled = _rows[i].Enabled.Checked;
             }
+            _settings.FolderPaths[0].SaveFileFolderPath = _saveFileFolderPath.Text;
 
             var (saved, message) = SettingsHelper.SaveApplicationSettings(string.Empty, _settings);
             if (!saved)
