@@ -29,6 +29,14 @@ internal static class TestMedia
         return stream.ToArray();
     }
 
+    /// <summary>A stream that can't seek, as a request body can't.</summary>
+    public static Stream ForwardOnly(byte[] data) => new ForwardOnlyStream(data);
+
+    private sealed class ForwardOnlyStream(byte[] data) : MemoryStream(data)
+    {
+        public override bool CanSeek => false;
+    }
+
     public static List<ClassificationLabel> Labels(decimal redThreshold = 50, bool redEnabled = true) =>
     [
         new() { ModelLabelName = "red", AcceptableThreshold = redThreshold, IsEnabled = redEnabled },

@@ -27,8 +27,8 @@ public class ImageAnalyzer : IDisposable, IAsyncDisposable
     private readonly CancellationTokenSource _disposeCts = new();
     private SemaphoreSlim _sessionAvailable;
     private readonly bool _isGpuEnabled;
-    private static int _minSessions;
-    private static int _maxSessions;
+    private int _minSessions;
+    private int _maxSessions;
     private int _sessionCount;
     private long _totalQueued;
     private long _totalProcessed;
@@ -72,7 +72,7 @@ public class ImageAnalyzer : IDisposable, IAsyncDisposable
         // If several entries share a model label name, the first entry's threshold wins. Label
         // matching ignores case.
         _thresholdByLabel = classificationLabels
-                .GroupBy(x => x.ModelLabelName)
+                .GroupBy(x => x.ModelLabelName, StringComparer.OrdinalIgnoreCase)
                 .ToDictionary(x => x.Key, x => x.First().AcceptableThreshold, StringComparer.OrdinalIgnoreCase);
         _enabledLabels = classificationLabels
                 .Where(x => x.IsEnabled)
@@ -83,11 +83,11 @@ public class ImageAnalyzer : IDisposable, IAsyncDisposable
         {
             var firstSession = CreateInitialSession(modelPath, deviceId);
 
-            // The minimum is clamped to the range 1 through the current maximum. The maximum is
-            // then reduced by provider: 1 for CPU and at most 4 for GPU. Both steps need
-            // ActiveProvider, which is set only by CreateInitialSession.
-            _minSessions = DetermineMinSessions();
+            // The maximum is reduced by provider: 1 for CPU and at most 4 for GPU. The minimum is
+            // then clamped to the range 1 through that maximum. Both steps need ActiveProvider,
+            // which is set only by CreateInitialSession.
             _maxSessions = DetermineMaxSessions();
+            _minSessions = DetermineMinSessions();
 
             AddSession(firstSession);
 
@@ -193,6 +193,16 @@ public class ImageAnalyzer : IDisposable, IAsyncDisposable
             if (!_available.TryDequeue(out session))
                 throw new InvalidOperationException("Session semaphore released but no session was available.");
 
+            // Format detection reads from the stream, so a stream that cannot seek is first copied
+            // into memory.
+            if (!imageStream.CanSeek)
+            {
+                var buffered = new MemoryStream();
+                await imageStream.CopyToAsync(buffered, 81920, linkedToken);
+                buffered.Position = 0;
+                imageStream = buffered;
+            }
+
             var format = await Image.DetectFormatAsync(imageStream, linkedToken)
                          ?? throw new InvalidOperationException("Unknown image format.");
 
@@ -200,7 +210,7 @@ public class ImageAnalyzer : IDisposable, IAsyncDisposable
                 imageStream.Position = 0;
 
             // Decoding restarts from the start because format detection has already read header
-            // bytes. A stream that cannot seek continues from wherever detection left off.
+            // bytes.
             using var image = await Image.LoadAsync<Rgb24>(imageStream, linkedToken);
 
             var originalWidth = image.Width;
@@ -312,8 +322,6 @@ public class ImageAnalyzer : IDisposable, IAsyncDisposable
                 if (predictionsResult.Count == 0)
                     predictionsResult.Add(new Prediction { Label = "Safe/Clear", Confidence = 100 });
 
-                Interlocked.Increment(ref _totalProcessed);
-
                 return new ImageAnalysisResult
                 {
                     Format = format.Name,
@@ -365,6 +373,7 @@ public class ImageAnalyzer : IDisposable, IAsyncDisposable
                 }
             }
 
+            Interlocked.Increment(ref _totalProcessed);
             Interlocked.Decrement(ref _activeOperations);
         }
     }
@@ -416,6 +425,12 @@ public class ImageAnalyzer : IDisposable, IAsyncDisposable
         {
             // Semaphore was disposed during normal shutdown.
         }
+        catch (Exception ex) when (ex is not OperationCanceledException)
+        {
+            // A session that cannot be added (for example, out of GPU memory) leaves the pool as
+            // it is, and the request waits for one of the existing sessions.
+            LogOnnxMessage?.Invoke("[ImageAnalyzer] Pool could not grow: " + ex.Message, LogType.Info);
+        }
         finally
         {
             if (lockTaken)
@@ -436,9 +451,8 @@ public class ImageAnalyzer : IDisposable, IAsyncDisposable
     {
         ObjectDisposedException.ThrowIf(_disposed, this);
 
-        // InFlight counts requests that are queued, waiting or running. Requests that failed or
-        // were cancelled also stay in this count, because only successful analyses increase the
-        // processed total.
+        // InFlight counts requests that are queued, waiting or running. Every request that ends,
+        // whether it succeeded, failed or was cancelled, increases the processed total.
         var queued = Interlocked.Read(ref _totalQueued);
         var processed = Interlocked.Read(ref _totalProcessed);
 
@@ -537,7 +551,7 @@ public class ImageAnalyzer : IDisposable, IAsyncDisposable
         };
     }
 
-    private static InferenceSession CreateCudaSession(
+    private InferenceSession CreateCudaSession(
         string modelPath,
         int deviceId)
     {
@@ -549,7 +563,7 @@ public class ImageAnalyzer : IDisposable, IAsyncDisposable
         return new InferenceSession(modelPath, options);
     }
 
-    private static InferenceSession CreateDirectMlSession(
+    private InferenceSession CreateDirectMlSession(
         string modelPath,
         int deviceId)
     {
@@ -578,7 +592,7 @@ public class ImageAnalyzer : IDisposable, IAsyncDisposable
         };
     }
 
-    private static SessionOptions CreateGpuSessionOptions()
+    private SessionOptions CreateGpuSessionOptions()
     {
         return new SessionOptions
         {

@@ -47,8 +47,8 @@ public class ImageAnalyzerSiteSafe : IDisposable, IAsyncDisposable
     private const float DefaultScoreThreshold = 0.4f;
     private readonly Dictionary<string, decimal> _thresholdByLabel;
     private readonly HashSet<string> _enabledLabels;
-    private static int _minSessions;
-    private static int _maxSessions;
+    private int _minSessions;
+    private int _maxSessions;
     private int _sessionCount;
     private long _totalQueued;
     private long _totalProcessed;
@@ -104,7 +104,7 @@ public class ImageAnalyzerSiteSafe : IDisposable, IAsyncDisposable
         _maxSessions = Math.Max(1, maxSessions);
         _thresholdByLabel =
             classificationLabels
-              .GroupBy(x => x.ModelLabelName)
+              .GroupBy(x => x.ModelLabelName, StringComparer.OrdinalIgnoreCase)
               .ToDictionary(
                   x => x.Key,
                   x => x.First().AcceptableThreshold,
@@ -212,7 +212,15 @@ public class ImageAnalyzerSiteSafe : IDisposable, IAsyncDisposable
             }
 
             // Detecting the format reads from the stream, so the position is rewound below before
-            // the full load. A non-seekable stream is loaded from wherever detection left it.
+            // the full load. A stream that cannot seek is first copied into memory for that.
+            if (!imageStream.CanSeek)
+            {
+                var buffered = new MemoryStream();
+                await imageStream.CopyToAsync(buffered, 81920, linkedToken);
+                buffered.Position = 0;
+                imageStream = buffered;
+            }
+
             var format = await SixLabors.ImageSharp.Image.DetectFormatAsync(imageStream, linkedToken);
 
             if (format is null)
@@ -371,8 +379,6 @@ public class ImageAnalyzerSiteSafe : IDisposable, IAsyncDisposable
                     });
                 }
 
-                Interlocked.Increment(ref _totalProcessed);
-
                 return new ImageAnalysisResult
                 {
                     Format = format.Name,
@@ -427,6 +433,10 @@ public class ImageAnalyzerSiteSafe : IDisposable, IAsyncDisposable
                         LogType.Error);
                 }
             }
+
+            // Every request that ends, whether it succeeded, failed or was cancelled, is counted as
+            // processed, so InFlight falls back when it ends.
+            Interlocked.Increment(ref _totalProcessed);
 
             // This decrement must come last; disposal spins until the count reaches zero before
             // freeing sessions.
@@ -497,6 +507,12 @@ public class ImageAnalyzerSiteSafe : IDisposable, IAsyncDisposable
         {
             // Shutdown raced the pool-growth path.
             // No new session exists yet, so nothing can leak.
+        }
+        catch (Exception ex) when (ex is not OperationCanceledException)
+        {
+            // A session that cannot be added (for example, out of GPU memory) leaves the pool as
+            // it is, and the request waits for one of the existing sessions.
+            LogOnnxMessage?.Invoke("[ImageAnalyzer] Pool could not grow: " + ex.Message, LogType.Info);
         }
         finally
         {
@@ -640,7 +656,7 @@ public class ImageAnalyzerSiteSafe : IDisposable, IAsyncDisposable
         };
     }
 
-    private static InferenceSession CreateCudaSession(
+    private InferenceSession CreateCudaSession(
     string modelPath,
     int deviceId)
     {
@@ -653,7 +669,7 @@ public class ImageAnalyzerSiteSafe : IDisposable, IAsyncDisposable
           options);
     }
 
-    private static InferenceSession CreateDirectMlSession(
+    private InferenceSession CreateDirectMlSession(
     string modelPath,
     int deviceId)
     {
@@ -688,10 +704,10 @@ public class ImageAnalyzerSiteSafe : IDisposable, IAsyncDisposable
     }
 
     /// <summary>
-    /// The thread count here reads the static _maxSessions. During the first session it still holds
-    /// the constructor argument, not the value clamped by provider.
+    /// The thread count here reads _maxSessions. During the first session it still holds the
+    /// constructor argument, not the value clamped by provider.
     /// </summary>
-    private static SessionOptions CreateGpuSessionOptions()
+    private SessionOptions CreateGpuSessionOptions()
     {
         return new SessionOptions
         {

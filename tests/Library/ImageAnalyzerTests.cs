@@ -11,7 +11,9 @@ public class ImageAnalyzerTests
         using var analyzer = TestMedia.NewAnalyzer();
 
         var red = await analyzer.AnalyzeAsync(TestMedia.Png(255, 0, 0));
-        var grey = await analyzer.AnalyzeAsync(new MemoryStream(TestMedia.Png(128, 128, 128)));
+        var grey = await analyzer.AnalyzeAsync(TestMedia.ForwardOnly(TestMedia.Png(128, 128, 128)));
+        // A CPU pool holds one session, even when two are asked for at the start.
+        using var pooled = new ImageAnalyzer(TestMedia.YoloModel, TestMedia.LabelsFile, TestMedia.Labels(), enableGPU: false, minSessions: 2);
 
         Assert.True(red.Success);
         Assert.Equal(("red", 100, 64, 64, "PNG"), (red.TopPrediction, red.Confidence, red.Width, red.Height, red.Format));
@@ -19,6 +21,7 @@ public class ImageAnalyzerTests
         Assert.Equal(100, grey.Confidence);
         var stats = analyzer.GetStats();
         Assert.Equal((1, 2L, 2L, 0L), (stats.TotalSessions, stats.TotalQueued, stats.TotalProcessed, stats.InFlight));
+        Assert.Equal(1, pooled.GetStats().TotalSessions);
     }
 
     [Fact]
@@ -55,7 +58,7 @@ public class ImageAnalyzerTests
     {
         using var analyzer = new ImageAnalyzerSiteSafe(Path.Combine(TestMedia.Models, "detr.onnx"), TestMedia.LabelsFile, TestMedia.Labels(), enableGPU: false);
 
-        var red = await analyzer.AnalyzeAsync(TestMedia.Png(255, 0, 0));
+        var red = await analyzer.AnalyzeAsync(TestMedia.ForwardOnly(TestMedia.Png(255, 0, 0)));
         var grey = await analyzer.AnalyzeAsync(TestMedia.Png(128, 128, 128));
 
         Assert.Equal(("red", 100), (red.TopPrediction, red.Confidence));
