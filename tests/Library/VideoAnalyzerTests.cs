@@ -1,5 +1,6 @@
 #if !NET48
 using System.Collections.Concurrent;
+using System.Diagnostics;
 using ONNXClassifier;
 
 namespace ImageClassifier.Tests.Library;
@@ -26,19 +27,23 @@ public class VideoAnalyzerTests
     }
 
     [Fact]
-    public async Task AnalyzeVideoAsync_EveryNthFrame_TimesFramesByTheFrameRate()
+    public async Task AnalyzeVideoAsync_TimesFramesByTheFrameRate_OrSpreadsSceneChangesOverTheVideo()
     {
         using var images = TestMedia.NewAnalyzer();
         var options = new VideoScanOptions { SamplingMode = VideoSamplingMode.EveryNthFrame, NthFrame = 10, RefineAroundDetections = false };
 
         var result = await new VideoAnalyzer(images).AnalyzeVideoAsync(TestMedia.Video, options);
+        var scenes = await new VideoAnalyzer(images).AnalyzeVideoAsync(TestMedia.Video,
+            new VideoScanOptions { SamplingMode = VideoSamplingMode.SceneChange, SceneChangeThreshold = 0.1, RefineAroundDetections = false });
 
         Assert.Equal(10, result.FramesAnalyzed);
         Assert.Equal([4.0, 5.0], result.FrameResults.Where(f => f.AnalysisResult.TopPrediction == "red").Select(f => f.Timestamp.TotalSeconds));
+        Assert.True(scenes.FramesAnalyzed > 1);
+        Assert.Equal(scenes.Duration.TotalSeconds, scenes.FrameResults[^1].Timestamp.TotalSeconds, 2);
     }
 
     [Fact]
-    public async Task AnalyzeVideoAsync_StopsOnFirstDetection_AndFailsOnAMissingFile()
+    public async Task AnalyzeVideoAsync_StopsOnFirstDetection_OnCancelling_AndFailsOnAMissingFile()
     {
         using var images = TestMedia.NewAnalyzer();
         var analyzer = new VideoAnalyzer(images);
@@ -47,21 +52,39 @@ public class VideoAnalyzerTests
             new VideoScanOptions { IntervalSeconds = 1, StopOnFirstDetection = true, MaxConcurrentFrameAnalysis = 1 });
         var missing = await analyzer.AnalyzeVideoAsync(Path.Combine(TestMedia.NewFolder(), "none.mp4"));
 
+        // A source that sends nothing keeps ffmpeg extracting until the caller cancels.
+        var stalled = Path.Combine(TestMedia.NewFolder(), "stalled.mp4");
+        Process.Start("mkfifo", stalled)!.WaitForExit();
+        using var cancel = new CancellationTokenSource();
+        var probed = new TaskCompletionSource<bool>(TaskCreationOptions.RunContinuationsAsynchronously);
+        analyzer.LogOnnxMessage += (message, _, _) => { if (message.Contains("ffprobe")) probed.TrySetResult(true); };
+        _ = Task.Run(async () =>
+        {
+            using (File.OpenWrite(stalled)) { } // ffprobe reads an empty stream and gives up
+            await probed.Task;
+            using var ffmpegInput = File.OpenWrite(stalled);
+            cancel.CancelAfter(500);
+            await Task.Delay(TimeSpan.FromSeconds(20));
+        });
+        var options = new VideoScanOptions { ProcessTimeout = TimeSpan.FromSeconds(15) };
+
         Assert.True(stopped.Flagged);
         Assert.InRange(stopped.FramesAnalyzed, 1, 6);
         Assert.False(missing.Success);
         Assert.Equal("File not found.", missing.ErrorMessage);
+        await Assert.ThrowsAnyAsync<OperationCanceledException>(() => analyzer.AnalyzeVideoAsync(stalled, options, cancel.Token));
     }
 
     [Fact]
     public async Task Streaming_AnalyzeVideoAsync_FlagsTheRedStretch_AndHandsOnTheFrame()
     {
         using var images = TestMedia.NewAnalyzer();
-        var analyzer = new StreamingVideoAnalyzer(images, stopOnFirstDetection: false);
+        var analyzer = new StreamingVideoAnalyzer(images);
         var found = new ConcurrentBag<(bool FrameOnDisk, string Time, string Video)>();
         analyzer.HandleFoundFileAsync += (file, result, _, video) => found.Add((File.Exists(file), result.VideoFrameTimeSpan, video));
 
-        var result = await analyzer.AnalyzeVideoAsync(TestMedia.Video, new VideoScanOptions { IntervalSeconds = 1 });
+        // The call's own options turn off the stop on the first flagged frame.
+        var result = await analyzer.AnalyzeVideoAsync(TestMedia.Video, new VideoScanOptions { IntervalSeconds = 1, StopOnFirstDetection = false });
 
         Assert.True(result.Success, result.ErrorMessage);
         Assert.InRange(result.FramesAnalyzed, 7, 10);
@@ -74,9 +97,9 @@ public class VideoAnalyzerTests
     public async Task Streaming_AnalyzeVideoAsync_StopsOnFirstDetection_AndFailsOnAMissingFile()
     {
         using var images = TestMedia.NewAnalyzer();
-        var analyzer = new StreamingVideoAnalyzer(images);
+        var analyzer = new StreamingVideoAnalyzer(images, new VideoScanOptions { IntervalSeconds = 1, MaxConcurrentFrameAnalysis = 1 });
 
-        var stopped = await analyzer.AnalyzeVideoAsync(TestMedia.Video, new VideoScanOptions { IntervalSeconds = 1, MaxConcurrentFrameAnalysis = 1 });
+        var stopped = await analyzer.AnalyzeVideoAsync(TestMedia.Video);
         var missing = await analyzer.AnalyzeVideoAsync(Path.Combine(TestMedia.NewFolder(), "none.mp4"));
 
         Assert.True(stopped.Success, stopped.ErrorMessage);

@@ -64,11 +64,10 @@ public class StreamingVideoAnalyzer
 
     public async Task<VideoAnalysisResult> AnalyzeVideoAsync(string videoFilePath, VideoScanOptions? options = null, CancellationToken token = default)
     {
+        // Per-call options decide on their own; without them, the instance flag or the default
+        // options' flag stops the scan at the first flagged frame.
+        bool stopOnFirst = options?.StopOnFirstDetection ?? (_stopOnFirstDetection || _defaultOptions.StopOnFirstDetection);
         options ??= _defaultOptions;
-        // The instance flag and the per-call option are OR-ed, so a per-call false cannot switch
-        // off stopping when the analyzer was built with stopOnFirstDetection true (the constructor
-        // default).
-        bool stopOnFirst = _stopOnFirstDetection || options.StopOnFirstDetection;
 
         Stopwatch sw = Stopwatch.StartNew();
         VideoAnalysisResult result = new() { FilePath = videoFilePath };

@@ -98,9 +98,11 @@ public class VideoAnalyzer
             var (duration, frameRate) = await ProbeMediaInfoAsync(videoFilePath, token);
             result.Duration = duration;
 
+            // The probed duration lets modes without exact timestamps spread their frames over
+            // the whole video.
             List<ExtractedFrame> extracted = await ExtractFramesAsync(
                     videoFilePath, tempDir, options, frameRate,
-                    startOffset: null, clipDuration: null, token);
+                    startOffset: null, clipDuration: duration > TimeSpan.Zero ? duration : null, token);
 
             // Analyse a first pass of frames in parallel (bounded by the option).
             List<VideoFrameResult> results = await AnalyzeFramesAsync(extracted, options, Path.GetFileName(videoFilePath), token, videoFilePath);
@@ -283,7 +285,7 @@ public class VideoAnalyzer
         using var timeoutCts = new CancellationTokenSource(options.ProcessTimeout);
         using var linkedCts  = CancellationTokenSource.CreateLinkedTokenSource(token, timeoutCts.Token);
 
-        ffmpegProcess.CancellableThrough(timeoutCts.Token);
+        ffmpegProcess.CancellableThrough(linkedCts.Token);
 
         bool succeeded;
         try
