@@ -39,9 +39,11 @@ public class DialogTests
             Assert.Equal("Page 1 of 2", page.Text);
             Assert.Equal(10, Cards(viewer).Count);
             Assert.Equal(["hit01.png", "red (61%)"], Cards(viewer)[0].Controls.OfType<Label>().Select(l => l.Text));
+            var firstPage = Cards(viewer);
 
             Ui.Click(Ui.Get<Control>(viewer, "btnNext"));
             Assert.Equal("Page 2 of 2", page.Text);
+            Assert.All(firstPage, card => Assert.True(card.IsDisposed));
             Assert.Equal(2, Cards(viewer).Count);
             Assert.NotNull(Cards(viewer)[0].Controls.OfType<PictureBox>().Single().Image);
             Assert.True(Cards(viewer)[1].Controls.OfType<Label>().Any(l => l.Text == "Video: /videos/clip.mp4"));

@@ -234,7 +234,20 @@ namespace ImageClassifierForm
             // Layout is suspended while up to PageSize cards are added so the panel lays out once
             // instead of once per card.
             flowImages.SuspendLayout();
+            // The removed cards are disposed with their previews and fonts, which their controls
+            // don't dispose themselves.
+            var oldCards = flowImages.Controls.Cast<Control>().ToList();
             flowImages.Controls.Clear();
+            foreach (var oldCard in oldCards)
+            {
+                foreach (Control child in oldCard.Controls)
+                {
+                    (child as PictureBox)?.Image?.Dispose();
+                    if (child is Label) child.Font.Dispose();
+                }
+
+                oldCard.Dispose();
+            }
             // The old cards were just removed, so a reference kept from them would point at a
             // control no longer shown.
             _selectedPictureBox = null; // Clear any selected pictureBox reference.
@@ -293,13 +306,13 @@ namespace ImageClassifierForm
 
             try
             {
-                // The .webp test uses the name column, which may differ from the real file's
-                // extension when the CSV gives its own name.
-                if (image.FileName.ToLower().EndsWith(".webp"))
+                // The .webp test uses the file's own path, not the name column, which the CSV
+                // may give its own text.
+                if (image.FilePath.ToLower().EndsWith(".webp"))
                 {
                     // System.Drawing cannot decode WebP, so ImageSharp decodes it first and hands
                     // over a BMP copy.
-                    var tempImage = ConvertWebPToSystemDrawingImage(image.FilePath);
+                    using var tempImage = ConvertWebPToSystemDrawingImage(image.FilePath);
 
                     FixImageOrientation(tempImage);
 

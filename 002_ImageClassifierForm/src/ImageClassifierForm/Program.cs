@@ -9,6 +9,9 @@ namespace ImageClassifierForm
 {
     internal static class Program
     {
+        // Set once an error is logged, so the crash log outlives a run that closes normally.
+        private static bool _errorLogged;
+
         /// <summary>
         ///  The main entry point for the application.
         /// </summary>
@@ -40,11 +43,10 @@ namespace ImageClassifierForm
             }
 
             // Remove the crash log after the UI has closed without any errors
-            if(File.Exists(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "crash_log.txt")))
+            if(!_errorLogged && File.Exists(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "crash_log.txt")))
             {
-                // Deleting here means a log written during a run that still returned normally is
-                // lost; crashes that reach ShowFriendlyErrorAndExit never get here, because
-                // Environment.Exit ends the process first.
+                // A log written during this run stays; crashes that reach ShowFriendlyErrorAndExit
+                // never get here, because Environment.Exit ends the process first.
                 File.Delete(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "crash_log.txt"));
             }
         }
@@ -70,6 +72,7 @@ namespace ImageClassifierForm
         /// </summary>
         public static void LogError(string errorType, Exception ex)
         {
+            _errorLogged = true;
             try
             {
                 string appFolder = AppDomain.CurrentDomain.BaseDirectory;

@@ -85,6 +85,11 @@ namespace ONNXClassifier
                         return false;
                     }
 
+                    // Both pipes are drained as the binary writes, so a long version text can't
+                    // fill a pipe and stall it.
+                    process.BeginOutputReadLine();
+                    process.BeginErrorReadLine();
+
                     // The timer starts here, after the process has started, so the timeout covers
                     // only the wait for exit.
                     using (var cts = new System.Threading.CancellationTokenSource(timeout))
@@ -111,7 +116,8 @@ namespace ONNXClassifier
                             return false;
                         }
 
-                        // The version text is never read, so exit code 0 alone decides the result.
+                        // The version text is read but not inspected, so exit code 0 alone decides the
+                        // result.
                         return process.ExitCode == 0;
                     }
                 }

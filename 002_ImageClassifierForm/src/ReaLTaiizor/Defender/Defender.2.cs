@@ -239,7 +239,7 @@ namespace ReaLTaiizor.Defender
                 }
             }
 
-            ImageViewer viewer = new ImageViewer(System.IO.Path.Combine(_saveFileCopyPath, saveFileName));
+            using ImageViewer viewer = new ImageViewer(System.IO.Path.Combine(_saveFileCopyPath, saveFileName));
             viewer.ShowDialog();
         }
 

@@ -70,10 +70,7 @@ namespace ReaLTaiizor.Defender
                     // The full-scan label follows the visibility of the begin-scanning label.
                     lblStartFullScan.Visible = lblBeginScanningSelectedFolder.Visible;
                     lblSelectedFolderHeader.Visible = true;
-                    // Each successful pick attaches one more Tick handler to the same timer before
-                    // starting it.
-                    _searchButtonEnabledTimer.Tick += (_, _) => HopeSwitch2_CheckedChanged(_searchButtonEnabledTimer, null);
-
+                    // The timer's Tick handler is attached once, in SetupEventHandlers.
                     _searchButtonEnabledTimer.Start();
                 }
             }
@@ -235,10 +232,13 @@ namespace ReaLTaiizor.Defender
 				(_settings, var settingsStatus, var settingsError) = SettingsHelper.PopulateApplicationSettings(string.Empty);
                 // The port comes from the first AdvancedSettings entry, so the settings must hold
                 // at least one entry.
+                // A server stopped earlier is disposed before it is replaced.
+                if (_server != null) await _server.DisposeAsync();
                 _server = new WebServer(_settings.AdvancedSettings[0].APIPortNumber);
                 _server.LogImageClassifierMessage += _server_LogImageClassifierMessage;
                 // This is a static event, so the handler is attached to the WebServer type rather
-                // than to this instance.
+                // than to this instance; detaching it first keeps one handler over several starts.
+                WebServer.LogIncomingAPIMessage -= _server_LogIncomingAPIMessage;
                 WebServer.LogIncomingAPIMessage += _server_LogIncomingAPIMessage;
                 _server.LogOnnxGPU += _server_LogOnnxGPU;
                 if (await _server.StartAsync() == true)
@@ -306,7 +306,7 @@ namespace ReaLTaiizor.Defender
             // Show Results Folder
             var folderPath = @$"{baseSaveDirectory}\results";
 
-            var imageView = new ImageViewer(folderPath);
+            using var imageView = new ImageViewer(folderPath);
             imageView.ShowDialog();
         }
 

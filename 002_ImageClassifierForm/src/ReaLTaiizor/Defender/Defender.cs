@@ -503,6 +503,7 @@ namespace ReaLTaiizor.Defender
             _logFlushTimer.Tick += (_, _) => FlushPendingLogs();
             _logFlushTimer.Start();
             _searchButtonEnabledTimer.Interval = 3000;
+            _searchButtonEnabledTimer.Tick += (_, _) => HopeSwitch2_CheckedChanged(_searchButtonEnabledTimer, null);
         }
         #endregion Startup
 
