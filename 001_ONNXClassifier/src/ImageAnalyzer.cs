@@ -175,6 +175,16 @@ public class ImageAnalyzer : IDisposable, IAsyncDisposable
 
             Interlocked.Increment(ref _totalQueued);
 
+            // Format detection reads from the stream, so a stream that cannot seek is first copied
+            // into memory, before a session is taken.
+            if (!imageStream.CanSeek)
+            {
+                var buffered = new MemoryStream();
+                await imageStream.CopyToAsync(buffered, 81920, linkedToken);
+                buffered.Position = 0;
+                imageStream = buffered;
+            }
+
             // Growth is only attempted when no idle session is queued and the pool is below its
             // limit. The check can race with other requests, so TryGrowPoolAsync re-checks the
             // limit under its lock.
@@ -192,16 +202,6 @@ public class ImageAnalyzer : IDisposable, IAsyncDisposable
             // wait should therefore always find one to dequeue.
             if (!_available.TryDequeue(out session))
                 throw new InvalidOperationException("Session semaphore released but no session was available.");
-
-            // Format detection reads from the stream, so a stream that cannot seek is first copied
-            // into memory.
-            if (!imageStream.CanSeek)
-            {
-                var buffered = new MemoryStream();
-                await imageStream.CopyToAsync(buffered, 81920, linkedToken);
-                buffered.Position = 0;
-                imageStream = buffered;
-            }
 
             var format = await Image.DetectFormatAsync(imageStream, linkedToken)
                          ?? throw new InvalidOperationException("Unknown image format.");

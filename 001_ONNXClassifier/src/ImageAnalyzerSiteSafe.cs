@@ -186,6 +186,16 @@ public class ImageAnalyzerSiteSafe : IDisposable, IAsyncDisposable
           var linkedToken = linkedCts.Token;
 
           Interlocked.Increment(ref _totalQueued);
+
+            // Detecting the format reads from the stream, so a stream that cannot seek is first
+            // copied into memory, before a session is taken.
+            if (!imageStream.CanSeek)
+            {
+                var buffered = new MemoryStream();
+                await imageStream.CopyToAsync(buffered, 81920, linkedToken);
+                buffered.Position = 0;
+                imageStream = buffered;
+            }
                                     
             // Growth is only attempted when no session is idle; TryGrowPoolAsync adds at most one
             // session per call and returns at once if another caller holds the pool lock, so
@@ -212,15 +222,7 @@ public class ImageAnalyzerSiteSafe : IDisposable, IAsyncDisposable
             }
 
             // Detecting the format reads from the stream, so the position is rewound below before
-            // the full load. A stream that cannot seek is first copied into memory for that.
-            if (!imageStream.CanSeek)
-            {
-                var buffered = new MemoryStream();
-                await imageStream.CopyToAsync(buffered, 81920, linkedToken);
-                buffered.Position = 0;
-                imageStream = buffered;
-            }
-
+            // the full load.
             var format = await SixLabors.ImageSharp.Image.DetectFormatAsync(imageStream, linkedToken);
 
             if (format is null)
