@@ -244,7 +244,7 @@ namespace ReaLTaiizor.Defender
             hopePictureBox1.Location = new System.Drawing.Point(14, 14);
             hopePictureBox1.Name = "hopePictureBox1";
             hopePictureBox1.Size = new System.Drawing.Size(48, 48);
-            hopePictureBox1.Click += lostButton2_Click;
+            hopePictureBox1.Click += hopePictureBox1_Click;
             // 
             // labelEdit10
             // 
@@ -308,7 +308,7 @@ namespace ReaLTaiizor.Defender
             btnSelectFolder.Location = new System.Drawing.Point(306, 56);
             btnSelectFolder.Name = "btnSelectFolder";
             btnSelectFolder.Size = new System.Drawing.Size(130, 44);
-            btnSelectFolder.Click += cyberButton2_Click;
+            btnSelectFolder.Click += btnSelectFolder_Click;
             // 
             // lblSelectedFolderHeader
             // 
@@ -403,7 +403,7 @@ namespace ReaLTaiizor.Defender
             swtchIncludeSubFolders.Location = new System.Drawing.Point(386, 44);
             swtchIncludeSubFolders.Name = "swtchIncludeSubFolders";
             swtchIncludeSubFolders.Size = new System.Drawing.Size(48, 20);
-            swtchIncludeSubFolders.CheckedChanged += HopeSwitch2_CheckedChanged;
+            swtchIncludeSubFolders.CheckedChanged += swtchIncludeSubFolders_CheckedChanged;
             // 
             // btnStartFullScan
             // 
@@ -413,7 +413,7 @@ namespace ReaLTaiizor.Defender
             btnStartFullScan.Location = new System.Drawing.Point(80, 372);
             btnStartFullScan.Name = "btnStartFullScan";
             btnStartFullScan.Size = new System.Drawing.Size(440, 80);
-            btnStartFullScan.Click += cyberButton1_Click;
+            btnStartFullScan.Click += btnStartFullScan_Click;
             // 
             // lblStartFullScan
             // 
@@ -503,7 +503,7 @@ namespace ReaLTaiizor.Defender
             switchVerboseLogs.Location = new System.Drawing.Point(212, 12);
             switchVerboseLogs.Name = "switchVerboseLogs";
             switchVerboseLogs.Size = new System.Drawing.Size(48, 20);
-            switchVerboseLogs.CheckedChanged += HopeSwitch1_CheckedChanged;
+            switchVerboseLogs.CheckedChanged += switchVerboseLogs_CheckedChanged;
             // 
             // labelEdit13
             // 

@@ -89,12 +89,12 @@ namespace ReaLTaiizor.Defender
         /// </summary>
         private void lblStartFullScan_Click(object sender, EventArgs e)
         {
-            cyberButton1_Click(sender, e);
+            btnStartFullScan_Click(sender, e);
         }
 
         private void lblBeginScanningSelectedFolder_Click(object sender, EventArgs e)
         {
-            cyberButton1_Click(sender, e);
+            btnStartFullScan_Click(sender, e);
         }
 
         private void PictureBox2_Click(object sender, EventArgs e)
@@ -166,7 +166,7 @@ namespace ReaLTaiizor.Defender
             }
         }
 
-        private async void btnAPIActivationToggle_CheckedChanged(object sender, EventArgs e)
+        private async void swtchAPIActivationToggle_CheckedChanged(object sender, EventArgs e)
         {
             bool result = await StartAPI();
         }

@@ -20,7 +20,7 @@ namespace ReaLTaiizor.Defender
 {
     public partial class Defender : LostForm
     {
-        private async void cyberButton1_Click(object sender, EventArgs e)
+        private async void btnStartFullScan_Click(object sender, EventArgs e)
         {
 
             // While a scan is running _cts is non-null, so this button stops it instead. Cleanup
@@ -74,7 +74,7 @@ namespace ReaLTaiizor.Defender
             SearchOption searchOption = swtchIncludeSubFolders.CheckState == CheckState.Checked ? SearchOption.AllDirectories : SearchOption.TopDirectoryOnly;
 
             // This model type is limited to the top folder, whatever the switch says.
-            // HopeSwitch2_CheckedChanged also forces the switch off for it.
+            // swtchIncludeSubFolders_CheckedChanged also forces the switch off for it.
             if (_modelType == ModelType.NudenetInternalModel)
                 searchOption = SearchOption.TopDirectoryOnly;
 
@@ -603,12 +603,12 @@ namespace ReaLTaiizor.Defender
             progressBar.Hide();
         }
 
-        private void HopeSwitch1_CheckedChanged(object sender, EventArgs e)
+        private void switchVerboseLogs_CheckedChanged(object sender, EventArgs e)
         {
             _verboseLoggingEnabled = switchVerboseLogs.Checked;
         }
 
-        private void HopeSwitch2_CheckedChanged(object sender, EventArgs e)
+        private void swtchIncludeSubFolders_CheckedChanged(object sender, EventArgs e)
         {
             if (currentStep == CurrentStep.SelectFolder || currentStep == CurrentStep.SelectSubfolder)
             {
@@ -653,12 +653,12 @@ namespace ReaLTaiizor.Defender
             PickFolder();
         }
 
-        private void lostButton2_Click(object sender, EventArgs e)
+        private void hopePictureBox1_Click(object sender, EventArgs e)
         {
             PickFolder();
         }
 
-        private void cyberButton2_Click(object sender, EventArgs e)
+        private void btnSelectFolder_Click(object sender, EventArgs e)
         {
             PickFolder();
         }

@@ -374,7 +374,7 @@ namespace ReaLTaiizor.Defender
                 switchVerboseLogs.Checked = _verboseLoggingEnabled;
 
                 // Attach the API server toggle event handler
-                swtchAPIActivationToggle.CheckedChanged += btnAPIActivationToggle_CheckedChanged;
+                swtchAPIActivationToggle.CheckedChanged += swtchAPIActivationToggle_CheckedChanged;
 
                 // Update selected folder UI if applicable
                 if (!string.IsNullOrEmpty(_selectedFolderPath) && currentStep != Enums.CurrentStep.ConfigureConfidenceKeywords)
@@ -503,7 +503,7 @@ namespace ReaLTaiizor.Defender
             _logFlushTimer.Tick += (_, _) => FlushPendingLogs();
             _logFlushTimer.Start();
             _searchButtonEnabledTimer.Interval = 3000;
-            _searchButtonEnabledTimer.Tick += (_, _) => HopeSwitch2_CheckedChanged(_searchButtonEnabledTimer, null);
+            _searchButtonEnabledTimer.Tick += (_, _) => swtchIncludeSubFolders_CheckedChanged(_searchButtonEnabledTimer, null);
         }
         #endregion Startup
 
