@@ -138,10 +138,10 @@ namespace ONNXClassifier
                 // Searching at any depth means the folder layout inside the archive doesn't
                 // matter, and the first match wins.
                 string? sourceFfmpeg = Directory.GetFiles(
-                    tempExtractPath, "ffmpeg.exe", SearchOption.AllDirectories).FirstOrDefault();
+                    tempExtractPath, FfmpegDependencyChecker.FfmpegExeName, SearchOption.AllDirectories).FirstOrDefault();
 
                 string? sourceFfprobe = Directory.GetFiles(
-                    tempExtractPath, "ffprobe.exe", SearchOption.AllDirectories).FirstOrDefault();
+                    tempExtractPath, FfmpegDependencyChecker.FfprobeExeName, SearchOption.AllDirectories).FirstOrDefault();
 
                 if (sourceFfmpeg == null || sourceFfprobe == null)
                 {

@@ -149,7 +149,7 @@ namespace ImageClassifierForm
                     // A fourth column is read only when the row has exactly four fields; because
                     // of the plain comma split, a value with commas inside quotes gives more
                     // fields and the video path is skipped.
-                    if (parts.Count() == 4)
+                    if (parts.Length == 4)
                     {
                         videoPath = parts[3].Trim().Trim('"');
                     }

@@ -57,13 +57,9 @@ public sealed class WebServer(int port) : IAsyncDisposable
             // The first entry of each settings list is the one used; an empty list throws here and
             // StartAsync returns false.
             int APIPort = settings.AdvancedSettings[0].APIPortNumber;
-            var settingsLabelPath = settings.FilePaths[0];
-            // Both paths live on the same settings object, so the label and model paths are
-            // written to one entry.
-            settingsLabelPath.LabelPath = $"{AppDomain.CurrentDomain.BaseDirectory}\\Assets\\Labels.txt";
-
-            var settingsModelPath = settings.FilePaths[0];
-            settingsModelPath.ModelPath = $"{AppDomain.CurrentDomain.BaseDirectory}\\Assets\\640m.onnx";
+            var filePath = settings.FilePaths[0];
+            filePath.LabelPath = $"{AppDomain.CurrentDomain.BaseDirectory}\\Assets\\Labels.txt";
+            filePath.ModelPath = $"{AppDomain.CurrentDomain.BaseDirectory}\\Assets\\640m.onnx";
 
             var builder = WebApplication.CreateBuilder();
 
@@ -83,8 +79,8 @@ public sealed class WebServer(int port) : IAsyncDisposable
             builder.Services.AddSingleton(_ =>
             {
                 var analyzer = new ImageAnalyzer(
-                    settingsModelPath.ModelPath, 
-                    settingsLabelPath.LabelPath, 
+                    filePath.ModelPath, 
+                    filePath.LabelPath, 
                     Helpers.LabelHelper.ClassificationLabels(settings), 
                     640, 640, 
                     0, 
@@ -189,8 +185,7 @@ public sealed class WebServer(int port) : IAsyncDisposable
                 // keep a reference to these bytes.
                 if (imageBytes is not null)
                 {
-                    System.Byte[] byteArrayToClear = imageBytes; 
-                    Array.Clear(byteArrayToClear, 0, byteArrayToClear.Length);
+                    Array.Clear(imageBytes, 0, imageBytes.Length);
                 }
             }
         }

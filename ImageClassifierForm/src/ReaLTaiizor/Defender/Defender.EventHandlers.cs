@@ -168,7 +168,7 @@ namespace ReaLTaiizor.Defender
 
         private async void swtchAPIActivationToggle_CheckedChanged(object sender, EventArgs e)
         {
-            bool result = await StartAPI();
+            await StartAPI();
         }
 
         private async Task<bool> StartAPI()

@@ -53,10 +53,9 @@ namespace ReaLTaiizor.Defender
                 if (processedNumber % 5 == 0 || processedNumber == total)
                     UpdateProcessingCountStatus(processedNumber, total, false);
 
-                // 🔥 Kalan işleri içerideki fonksiyona devrediyoruz
+                // A result under 100 is handed on to the found-file handler.
                 if (result.Results.Count > 0 && result.Results[0].Confidence < 100)
                 {
-                    // Sadece sonuca handle dosya async çağrılacak.
                     await _videoAnalyzer_HandleFoundFileAsync(file, null, result);
                 }
             }

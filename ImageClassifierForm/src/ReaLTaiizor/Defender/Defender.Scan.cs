@@ -195,10 +195,7 @@ namespace ReaLTaiizor.Defender
                     }
                     else
                     {
-                        if (_imageMatchingThresholdFound)
-                        {
-                            OpenResultsFolder();
-                        }
+                        OpenResultsFolder();
                     }
                 }
 
@@ -303,8 +300,8 @@ namespace ReaLTaiizor.Defender
                 {
                     try
                     {
-                        ((ImageAnalyzer)_imageAnalyzer).LogOnnxGPU -= ImageAnalyzer_LogOnnxGPU;
-                        ((ImageAnalyzer)_imageAnalyzer).LogOnnxMessage -= ImageAnalyzer_LogOnnxMessage;
+                        analyzer.LogOnnxGPU -= ImageAnalyzer_LogOnnxGPU;
+                        analyzer.LogOnnxMessage -= ImageAnalyzer_LogOnnxMessage;
 
 
 

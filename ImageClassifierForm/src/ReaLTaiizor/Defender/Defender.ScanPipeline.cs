@@ -44,8 +44,8 @@ namespace ReaLTaiizor.Defender
                 enableGPU: _settings.AdvancedSettings[0].EnableGPU,
                 minSessions: _settings.AdvancedSettings[0].MinimumSessions,
                 maxSessions: _settings.AdvancedSettings[0].MaximumSessions);
-            ((ImageAnalyzer)_imageAnalyzer).LogOnnxGPU += ImageAnalyzer_LogOnnxGPU;
-            ((ImageAnalyzer)_imageAnalyzer).LogOnnxMessage += ImageAnalyzer_LogOnnxMessage;
+            _imageAnalyzer.LogOnnxGPU += ImageAnalyzer_LogOnnxGPU;
+            _imageAnalyzer.LogOnnxMessage += ImageAnalyzer_LogOnnxMessage;
 
             // Initialise video analysis components (only used for video files)
             var videoScanOptions = new VideoScanOptions
@@ -58,7 +58,7 @@ namespace ReaLTaiizor.Defender
                 ProcessTimeout = TimeSpan.FromMinutes(30),
             };
             _videoAnalyzer = new StreamingVideoAnalyzer(
-                (ImageAnalyzer)_imageAnalyzer,
+                _imageAnalyzer,
                 videoScanOptions,
                 _settings.AdvancedSettings[0].StopOnFirstDetection);
             _videoAnalyzer.LogOnnxMessage += VideoAnalyzer_LogOnnxMessage;

@@ -561,7 +561,7 @@ namespace ReaLTaiizor.Defender
 
                 // Manage log buffer to avoid memory bloat and visual noise
                 if (txtTextBoxLogger.Lines.Count() > 1000)
-                    (txtTextBoxLogger).Clear();
+                    txtTextBoxLogger.Clear();
 
                 // Process the pending logs until the maximum flush count is reached
                 while (processed < 125 && _pendingLogs.TryDequeue(out var entry))
