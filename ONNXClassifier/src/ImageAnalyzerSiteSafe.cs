@@ -236,15 +236,15 @@ public class ImageAnalyzerSiteSafe : IDisposable, IAsyncDisposable
                 imageStream.Position = 0;
             }
 
-            using Image<Rgb24> Image = await SixLabors.ImageSharp.Image.LoadAsync<Rgb24>(imageStream, linkedToken);
+            using Image<Rgb24> image = await SixLabors.ImageSharp.Image.LoadAsync<Rgb24>(imageStream, linkedToken);
 
-            int width = Image.Width;
-            int height = Image.Height;
+            int width = image.Width;
+            int height = image.Height;
 
             // Stretch ignores aspect ratio, so every image fills exactly _inputWidth x
             // _inputHeight to match the tensor shape below. A 1280x720 photo becomes 640x640 with
             // each axis scaled on its own.
-            Image.Mutate(x =>
+            image.Mutate(x =>
             {
                 x.Resize(new ResizeOptions
                 {
@@ -263,7 +263,7 @@ public class ImageAnalyzerSiteSafe : IDisposable, IAsyncDisposable
               _inputWidth
             });
 
-            Image.ProcessPixelRows(accessor =>
+            image.ProcessPixelRows(accessor =>
             {
                 for (int y = 0; y < accessor.Height; y++)
                 {
