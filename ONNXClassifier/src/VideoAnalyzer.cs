@@ -543,7 +543,7 @@ public class VideoAnalyzer
                     {
                         // The copy carries the frame's file name and a new identifier for the
                         // handler. The analysis stored in the results list stays unchanged.
-                        ImageAnalysisResult fileNameUpdate = new ImageAnalysisResult()
+                        ImageAnalysisResult imageResult = new ImageAnalysisResult()
                         {
                             Format = analysis.Format,
                             Width = analysis.Width,
@@ -561,7 +561,7 @@ public class VideoAnalyzer
                         // The handler runs synchronously on a worker thread and may be called
                         // concurrently for different frames. The frame file still exists at this
                         // point because deletion happens in the finally below.
-                        HandleFoundFileAsync?.Invoke(frame.FilePath, fileNameUpdate, ct, fullVideoFilePath);
+                        HandleFoundFileAsync?.Invoke(frame.FilePath, imageResult, ct, fullVideoFilePath);
 
                         if (options.StopOnFirstDetection)
                         {
